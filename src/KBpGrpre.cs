@@ -533,6 +533,8 @@ namespace KBpGrpreBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new ServiceWrapper<KBpGrpreBD.ServiceReference.IKBpGrpreWCF>
                         (valueA, valueB)
                         .Channel;
@@ -590,8 +592,8 @@ namespace KBpGrpreBD
         #endregion
 
         /// <summary>
-        /// Faulted channels are aborted, because Close on a faulted channel throws. Only the
-        /// current channel is released.
+        /// Faulted channels are aborted, because Close on a faulted channel throws. Earlier
+        /// channels were aborted when Set_Appserver replaced them.
         /// </summary>
         public void Dispose()
         {
