@@ -17,7 +17,7 @@ namespace KBpGrpreBD
         /// <summary>
         /// Must be called first. Every other method needs the channel it creates.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         /// <summary>
         /// Returns 0 on communication or timeout failure. InicializaServer treats a return of 1 as
         /// a failed login.

@@ -38,7 +38,7 @@ namespace KBpGrpreBD
         /// The two Set_Appserver arguments are kept so the channel can be rebuilt with them on
         /// reconnect.
         /// </summary>
-        string g_Txterror, g_valueA, g_valueB;
+        string g_Txterror, g_host, g_port;
 
         public KBpGrpre() { }
 
@@ -50,7 +50,7 @@ namespace KBpGrpreBD
         void InicializaServer()
         {
             // If Set_Appserver was never called, both values are still null when this runs.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             // If ProgramLogin was never called, g_data_in is still null here, and ProgramLogin's
             // cast will fail and raise a COMException.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
@@ -529,14 +529,14 @@ namespace KBpGrpreBD
 
         //ini: 1.36R7   [CAMBIO EFECTUADO PARA QUE LA CONEXIÓN ANTE LA INACTIVIDAD NO SE PIERDA]  
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             if (com != null)
                 ((IClientChannel)com).Abort();
             com = new ServiceWrapper<KBpGrpreBD.ServiceReference.IKBpGrpreWCF>
-                        (valueA, valueB)
+                        (host, port)
                         .Channel;
         }
 
