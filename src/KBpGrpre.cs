@@ -325,9 +325,9 @@ namespace KBpGrpreBD
                 object[] pDataOUT; //1.31
                 // The service takes and returns arrays, which are adapted to COM object parameters
                 // on both sides.
-                int retrurn = com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError); //1.31
+                int resultado = com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError); //1.31
                 p_data_out = pDataOUT;//1.31
-                return retrurn;
+                return resultado;
             }
             catch (FaultException fe)
             {
@@ -338,7 +338,7 @@ namespace KBpGrpreBD
                 // On failure p_data_out is the integer 0, not an array.
                 p_data_out = 0;
                 p_txtError = ce.Message;
-                return 0; ;
+                return 0;
             }
             catch (TimeoutException Timeexception)
             {
@@ -363,9 +363,9 @@ namespace KBpGrpreBD
             try
             {
                 object[] pDataOUTaux; //1.31
-                int retrurn = com.Generic(p_data_in, out pDataOUTaux); //1.31
+                int resultado = com.Generic(p_data_in, out pDataOUTaux); //1.31
                 pDataOUT = pDataOUTaux;//1.31                
-                return retrurn;
+                return resultado;
             }
             catch (FaultException fe)
             {
@@ -475,8 +475,7 @@ namespace KBpGrpreBD
                 // Any value that is not an object[] fails the cast and is reported through the
                 // general catch.
                 object[] p_data_in = (object[])pDataIN;
-                int Resultado = com.GenerarRMT(p_data_in);
-                return Resultado;
+                return com.GenerarRMT(p_data_in);
             }
             catch (FaultException fe)
             {
